@@ -97,7 +97,7 @@ public class CarTest : MonoBehaviour
         // Speed comes from the front-left wheel's spin rather than the rigidbody. It turns
         // negative when that wheel rolls backwards, which the reverse limit and speedometer rely
         // on.
-        currentSpeed = 2*22/7*FL_Collider.radius*FL_Collider.rpm*60/1000;
+        currentSpeed = 2*22f/7*FL_Collider.radius*FL_Collider.rpm*60/1000;
         currentSpeed = Mathf.Round(currentSpeed);
         
         // breaked is set later in handBreak, so this sees the previous step's value. Past either
