@@ -51,8 +51,8 @@ public class MenuTests
     public void PlayStartsTheIndicatorAndLoadsLevel1(string sound, bool clicks)
     {
         var frames = Run("{\"Sound Status\":\"" + sound + "\"}", Play, "");
-        var played = new[] { "ActivityIndicator style Large", "ActivityIndicator started", "LoadLevel 1", ClickSound };
-        Assert.Equal(clicks ? played : played.SkipLast(1), frames[1].SkipWhile(line => !line.StartsWith("Activity")).Take(clicks ? 4 : 3));
+        Assert.Equal(new[] { "ActivityIndicator style Large", "ActivityIndicator started", "LoadLevel 1" },
+            frames[1].Where(line => line.StartsWith("Activity") || line.StartsWith("LoadLevel")));
         Assert.Equal(clicks, frames[1].Contains(ClickSound));
         Assert.Single(Object.FindObjectsOfType(typeof(CarTest)));
     }

@@ -52,7 +52,7 @@ namespace UnityEngine
             Each(RunDue);
             Each(b =>
             {
-                GUI.rotation = "";
+                GUI.rotation = 0;
                 b.Send("OnGUI");
             });
             KeysBefore = new HashSet<KeyCode>(Keys);
@@ -69,11 +69,6 @@ namespace UnityEngine
 
         static void Load(int level)
         {
-            if (level >= levels.Length)
-            {
-                Log.Add("Level " + level + " is not built");
-                return;
-            }
             Objects.Clear();
             levels[level]();
             Each(b => b.Send("Awake"));

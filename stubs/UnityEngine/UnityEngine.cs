@@ -215,8 +215,10 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin;
-        // The GUI rotations made since this OnGUI call began; the engine starts each call with none.
-        internal static string rotation = "";
+        // The GUI rotation made since this OnGUI call began, which the engine starts at 0, and
+        // its pivot: the scripts make one turn a call.
+        internal static float rotation;
+        internal static Vector2 pivot;
 
         // True on the frame the mouse is released inside it.
         public static bool Button(Rect position, string text, GUIStyle style)
@@ -229,13 +231,16 @@ namespace UnityEngine
 
         public static void DrawTexture(Rect position, Texture image) => Draw("Texture", position, image?.name);
 
-        static void Draw(string what, Rect position, string look) => Host.Log.Add(what + " " + position + " " + look + rotation);
+        static void Draw(string what, Rect position, string look) => Host.Log.Add(what + " " + position + " " + look + (rotation != 0 ? Host.Format(" rotated {0} about {1}", rotation, pivot) : ""));
     }
 
     public static class GUIUtility
     {
-        public static void RotateAroundPivot(float angle, Vector2 pivotPoint) =>
-            GUI.rotation += Host.Format(" rotated {0} about {1}", angle, pivotPoint);
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+        {
+            GUI.rotation += angle;
+            GUI.pivot = pivotPoint;
+        }
     }
 
     public enum KeyCode { B, Space, Escape }
