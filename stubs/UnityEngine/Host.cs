@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 0.02f;
+        const float FrameTime = 0.02f;
         public static readonly List<GameObject> Objects = new List<GameObject>();
         public static readonly List<string> Log = new List<string>();
         public static string PrefsFile = "PlayerPrefs.json";
