@@ -94,7 +94,7 @@ namespace UnityEngine
         // Every behaviour on an active object, in the order they were added.
         static void Each(Action<MonoBehaviour> call)
         {
-            foreach (var behaviour in Objects.Where(o => o.activeSelf).SelectMany(o => o.Components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType(typeof(MonoBehaviour)))
                 call(behaviour);
         }
 
