@@ -101,12 +101,19 @@ public class CarTest : MonoBehaviour
         currentSpeed = Mathf.Round(currentSpeed);
         
         // breaked is set later in handBreak, so this sees the previous step's value. Past either
-        // limit the motor torque is not rewritten, and the last value stays on the wheels.
+        // limit the motor torque is cleared, so the car stops accelerating.
         if(currentSpeed < TopSpeed && currentSpeed > -maxreverseSpeed && !breaked) {
             FL_Collider.motorTorque = MaxToruqe * EngingeTorque;
             FR_Collider.motorTorque = MaxToruqe * EngingeTorque;
             RL_Collider.motorTorque = MaxToruqe * EngingeTorque;
             RR_Collider.motorTorque = MaxToruqe * EngingeTorque;
+        }
+        else if(!breaked)
+        {
+            FL_Collider.motorTorque = 0;
+            FR_Collider.motorTorque = 0;
+            RL_Collider.motorTorque = 0;
+            RR_Collider.motorTorque = 0;
         }
         
         // With no throttle, a small brake torque acts as engine braking.

@@ -238,7 +238,8 @@ public class MainMenuUI : MonoBehaviour
 				
 				GUI.Box(new Rect(Screen.width * 0.38f, Screen.height * 0.06f, Screen.width * 0.26f, Screen.height * 0.06f),string.Empty,mySkin.customStyles[0]);
 				
-				isMainMenu = true;
+				// The menu stays off while help shows.
+				isMainMenu = !isMainMenuHelp;
 			}
 
            

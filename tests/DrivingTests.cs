@@ -6,7 +6,7 @@ using Xunit;
 public class DrivingTests
 {
     // Clicks Play on the menu, then runs a frame of level 1 for each line.
-    static List<List<string>> Drive(params string[] lines) => MenuTests.Run("{}", new[] { MenuTests.Play, "" }.Concat(lines).ToArray()).Skip(2).ToList();
+    static List<List<string>> Drive(params string[] lines) => MenuTests.Run("{}", new[] { "", MenuTests.Play, "" }.Concat(lines).ToArray()).Skip(3).ToList();
 
     // The state of one wheel (FL, FR, RL or RR) in a frame's output.
     static string Wheel(List<string> frame, string corner) => frame.Single(line => line.StartsWith(corner + "_Collider:"));
@@ -27,12 +27,12 @@ public class DrivingTests
     }
 
     [Fact]
-    public void TorqueIsKeptAtTheSpeedLimitsAndAfterTheHandbrake()
+    public void TorqueIsCutAtTheSpeedLimitsAndKeptAfterTheHandbrake()
     {
         // 1212 rpm on a 0.35 radius is 160 km/h, the top speed; -410 rpm is past the reverse limit.
         var frames = Drive("Vertical:1", "Vertical:0.5 rpm:1212", "Vertical:0.5 rpm:-410", "Vertical:0.5 rpm:0", "B Vertical:0.5", "Vertical:1");
-        Assert.Contains("torque 20 ", Wheel(frames[1], "FL"));
-        Assert.Contains("torque 20 ", Wheel(frames[2], "FL"));
+        Assert.Contains("torque 0 ", Wheel(frames[1], "FL"));
+        Assert.Contains("torque 0 ", Wheel(frames[2], "RR"));
         Assert.Contains("torque 10 ", Wheel(frames[3], "FL"));
         Assert.Contains("torque 10 ", Wheel(frames[5], "FL"));
         Assert.Contains("torque 0 ", Wheel(frames[5], "RR"));

@@ -50,19 +50,19 @@ public class MenuTests
     [InlineData("False", false)]
     public void PlayStartsTheIndicatorAndLoadsLevel1(string sound, bool clicks)
     {
-        var frames = Run("{\"Sound Status\":\"" + sound + "\"}", Play, "");
+        var frames = Run("{\"Sound Status\":\"" + sound + "\"}", "", Play, "");
         Assert.Equal(new[] { "ActivityIndicator style Large", "ActivityIndicator started", "LoadLevel 1" },
-            frames[1].Where(line => line.StartsWith("Activity") || line.StartsWith("LoadLevel")));
-        Assert.Equal(clicks, frames[1].Contains(ClickSound));
+            frames[2].Where(line => line.StartsWith("Activity") || line.StartsWith("LoadLevel")));
+        Assert.Equal(clicks, frames[2].Contains(ClickSound));
         Assert.Single(Object.FindObjectsOfType(typeof(CarTest)));
     }
 
     [Fact]
     public void MoreAppsOpensTheStore()
     {
-        var frames = Run("{}", MoreApps, "");
-        Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=Sample+Games+Studio", frames[1]);
-        Assert.Contains(ClickSound, frames[1]);
+        var frames = Run("{}", "", MoreApps, "");
+        Assert.Contains("OpenURL https://play.google.com/store/apps/developer?id=Sample+Games+Studio", frames[2]);
+        Assert.Contains(ClickSound, frames[2]);
     }
 
     [Fact]
@@ -83,14 +83,15 @@ public class MenuTests
     }
 
     [Fact]
-    public void HelpShowsUntilTheNextClick()
+    public void HelpHidesTheMenuUntilTheNextKey()
     {
-        var frames = Run("{}", "", Help, "", "", "click:640,300", "");
+        var frames = Run("{}", "", Help, "", "", "Escape", "");
         const string helpText = "Texture (0, 0, 1280, 720) helpText";
         Assert.Contains(helpText, frames[2]);
-        Assert.Contains(helpText, frames[3]);
+        Assert.Empty(Buttons(frames[3]));
         Assert.Contains(ClickSound, frames[4]);
         Assert.DoesNotContain(helpText, frames[5]);
+        Assert.Equal(new[] { "20", "21", "22", "23" }, Buttons(frames[5]));
     }
 
     [Fact]

@@ -20,6 +20,8 @@ namespace UnityEngine
         public static bool Quit { get; internal set; }
         internal static HashSet<KeyCode> KeysBefore = new HashSet<KeyCode>();
         internal static Vector2? Release;
+        // The button that the mouse went down on, in this frame and in the last.
+        internal static Rect? Hot, WasHot;
         internal static int? NextLevel;
         internal static float GameTime;
         internal static int FrameCount;
@@ -36,6 +38,7 @@ namespace UnityEngine
             KeysBefore.Clear();
             Axes.Clear();
             Press = Release = null;
+            Hot = WasHot = null;
             Quit = false;
             GameTime = FrameCount = 0;
             PlayerPrefs.Unload();
@@ -59,6 +62,8 @@ namespace UnityEngine
             Keys.Clear();
             Axes.Clear();
             Release = Press;
+            WasHot = Hot;
+            Hot = null;
             Press = null;
             if (NextLevel is int level)
             {
