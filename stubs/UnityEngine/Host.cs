@@ -19,8 +19,8 @@ namespace UnityEngine
         public static Vector2? Press;
         public static bool Quit { get; internal set; }
         internal static HashSet<KeyCode> KeysBefore = new HashSet<KeyCode>();
-        internal static Vector2? Release;
-        // The button that the mouse went down on, in this frame and in the last.
+        // The button that the mouse went down on, in this frame and in the last: the last one's is
+        // released in this frame, at the same point.
         internal static Rect? Hot, WasHot;
         internal static int? NextLevel;
         internal static float GameTime;
@@ -37,7 +37,7 @@ namespace UnityEngine
             Keys.Clear();
             KeysBefore.Clear();
             Axes.Clear();
-            Press = Release = null;
+            Press = null;
             Hot = WasHot = null;
             Quit = false;
             GameTime = FrameCount = 0;
@@ -61,7 +61,6 @@ namespace UnityEngine
             KeysBefore = new HashSet<KeyCode>(Keys);
             Keys.Clear();
             Axes.Clear();
-            Release = Press;
             WasHot = Hot;
             Hot = null;
             Press = null;

@@ -219,13 +219,13 @@ namespace UnityEngine
         internal static float rotation;
         internal static Vector2 pivot;
 
-        // True on the frame the mouse is released inside it, if it went down on this button.
+        // True on the frame the mouse is released, if it went down on this button.
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             Draw("Button", position, "style " + style.name);
             if (Host.Press is Vector2 pressed && position.Contains(pressed))
                 Host.Hot = position;
-            return Host.Release is Vector2 point && position.Contains(point) && Host.WasHot.Equals(position);
+            return Host.WasHot.Equals(position);
         }
 
         public static void Box(Rect position, string text, GUIStyle style) => Draw("Box", position, "style " + style.name);
