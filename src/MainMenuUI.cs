@@ -15,7 +15,7 @@ public class MainMenuUI : MonoBehaviour
 
     private bool isMainMenuHelp;
     private bool isQuit;   
-    private bool Set_Bool;
+    private bool isSettings;
         
     //DIALOG VARIABLES
     private Texture2D mainMenuBtnBG;
@@ -57,7 +57,7 @@ public class MainMenuUI : MonoBehaviour
 		private bool SplashAnim;
 		public Texture SplashBg, TapToStartBg;
 		
-		float a;
+		float splashY;
 		float Play_Anim;
 		float Moreapps_Anim;
 		bool Play_Anim_bool;
@@ -131,8 +131,8 @@ public class MainMenuUI : MonoBehaviour
 		// This slides the splash up 100 px per frame and stops once it reaches -2500. The speed
 		// depends on frame rate.
 		if(SplashAnim)
-			if(a > -2500 )
-				a -= 100;
+			if(splashY > -2500 )
+				splashY -= 100;
 		// The play offset moves right 9 px per frame up to 35% of the width, then 1 px until 38%.
 		// The more-apps offset mirrors it from the right edge, down to 38%.
 		if(Play_Anim_bool)
@@ -176,7 +176,7 @@ public class MainMenuUI : MonoBehaviour
 			// so repeats have no further effect.
 			Invoke("Button_Anim",1);
 		
-            if (isMainMenu && !Set_Bool)
+            if (isMainMenu && !isSettings)
             {
 
 				
@@ -209,7 +209,7 @@ public class MainMenuUI : MonoBehaviour
 			
 			if (GUI.Button(new Rect(Screen.width * 0.52f, Screen.height * 0.85f, Screen.width * 0.2f, Screen.height * 0.095f),string.Empty,mySkin.customStyles[22]))
              {
-				Set_Bool = true;
+				isSettings = true;
                 isMainMenu = false;
 				if(PlayerPrefs.GetString("Sound Status") == "True")
 				GetComponent<AudioSource>().PlayOneShot(btn_click, 20);
@@ -233,7 +233,7 @@ public class MainMenuUI : MonoBehaviour
 			if(SplashAnim)
 			{
 				Splash = false;
-				GUI.DrawTexture(new Rect(0,  a, Screen.width, Screen.height), SplashBg);
+				GUI.DrawTexture(new Rect(0,  splashY, Screen.width, Screen.height), SplashBg);
 				GUI.DrawTexture(new Rect(0,  0, Screen.width, Screen.height), TapToStartBg);
 				
 				GUI.Box(new Rect(Screen.width * 0.38f, Screen.height * 0.06f, Screen.width * 0.26f, Screen.height * 0.06f),string.Empty,mySkin.customStyles[0]);
@@ -263,7 +263,7 @@ public class MainMenuUI : MonoBehaviour
 
 
 		//Setting Menu
-		if(Set_Bool)
+		if(isSettings)
 		{
 			GUI.Box(new Rect(Screen.width * 0.32f, Screen.height * 0.1f, Screen.width * 0.38f, Screen.height * 0.76f),string.Empty,mySkin.customStyles[24]);
 			
@@ -321,7 +321,7 @@ public class MainMenuUI : MonoBehaviour
 		if (GUI.Button(new Rect(Screen.width * 0.39f, Screen.height * 0.63f, Screen.width*0.24f, Screen.height*0.09f ),string.Empty,mySkin.customStyles[7]))
                 {
 				
-				Set_Bool = false;
+				isSettings = false;
                 isMainMenu = true;
 				isQuit = false;
 				if(PlayerPrefs.GetString("Sound Status") == "True")
