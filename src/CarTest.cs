@@ -140,8 +140,8 @@ public class CarTest : MonoBehaviour
         
         // Velocity is in m/s, and Lerp clamps t to 0..1. At 25 m/s t is 0.5, giving 15°. At 50 m/s
         // or more the angle stays at 5°.
-        var dynamicsteerAngle = rigidbody.velocity.magnitude / loweststeerAtSpeed;
-        var currentSteerangle = Mathf.Lerp(lowSpeedsteerAngle, highSpeedsteerAngle, dynamicsteerAngle);
+        var speedFraction = rigidbody.velocity.magnitude / loweststeerAtSpeed;
+        var currentSteerangle = Mathf.Lerp(lowSpeedsteerAngle, highSpeedsteerAngle, speedFraction);
         
         currentSteerangle *= Input.GetAxis("Horizontal");
         
@@ -231,20 +231,20 @@ public class CarTest : MonoBehaviour
     /// WheelFrictionCurve is a struct, so each curve is copied, changed and assigned back. Only the
     /// rear wheels are touched.
     /// </summary>
-    public virtual void SetSlip(float currentForwardfunction, float currentSideWayfunction)
+    public virtual void SetSlip(float forwardStiffness, float sidewaysStiffness)
     {
         WheelFrictionCurve friction = RL_Collider.sidewaysFriction;
-        friction.stiffness = currentSideWayfunction;
+        friction.stiffness = sidewaysStiffness;
         RL_Collider.sidewaysFriction = friction;
         friction = RR_Collider.sidewaysFriction;
-        friction.stiffness = currentSideWayfunction;
+        friction.stiffness = sidewaysStiffness;
         RR_Collider.sidewaysFriction = friction;
         
         friction = RL_Collider.forwardFriction;
-        friction.stiffness = currentForwardfunction;
+        friction.stiffness = forwardStiffness;
         RL_Collider.forwardFriction = friction;
         friction = RR_Collider.forwardFriction;
-        friction.stiffness = currentForwardfunction;
+        friction.stiffness = forwardStiffness;
         RR_Collider.forwardFriction = friction;
     
     }
@@ -256,17 +256,17 @@ public class CarTest : MonoBehaviour
             // The needle sweeps from -34° at zero to 214° at TopSpeed. For example, 80 of 160
             // gives 90°. Reverse uses the magnitude, and Lerp pins the needle at 214° beyond
             // TopSpeed.
-            var currentSteerAngle = currentSpeed / TopSpeed;
-            var dynSteerAngle = Mathf.Lerp (-34f, 214f, currentSteerAngle);
+            var speedFraction = currentSpeed / TopSpeed;
+            float needleAngle;
             
             if(currentSpeed < 0)
-            dynSteerAngle = Mathf.Lerp (-34f, 214f, -currentSteerAngle);
+            needleAngle = Mathf.Lerp (-34f, 214f, -speedFraction);
             else
-            dynSteerAngle = Mathf.Lerp (-34f, 214f, currentSteerAngle);
+            needleAngle = Mathf.Lerp (-34f, 214f, speedFraction);
         
             // RotateAroundPivot changes GUI.matrix for every draw after it, so the dial must be
             // drawn before this and the needle after.
-            GUIUtility.RotateAroundPivot (dynSteerAngle ,new Vector2(Screen.width * 0.493f, Screen.height * 0.93f));
+            GUIUtility.RotateAroundPivot (needleAngle ,new Vector2(Screen.width * 0.493f, Screen.height * 0.93f));
             GUI.DrawTexture( new Rect(Screen.width * 0.444f, Screen.height * 0.9f, Screen.width * 0.07f, Screen.height * 0.06f), speedometerNidal);
     }
 }
