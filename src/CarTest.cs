@@ -49,7 +49,7 @@ public class CarTest : MonoBehaviour
     {
         // localPosition is relative to CoM2's parent, while centerOfMass is in this rigidbody's
         // local space, so the two agree only when CoM2 is a direct child of this object.
-        rigidbody.centerOfMass = new Vector3(CoM2.localPosition.x, CoM2.localPosition.y, CoM2.localPosition.z);
+        rigidbody.centerOfMass = CoM2.localPosition;
         SetValue();
     }
     
@@ -163,8 +163,8 @@ public class CarTest : MonoBehaviour
         // Casting one radius plus the suspension travel down from each collider puts the mesh
         // centre one radius above the hit point. With no ground, the mesh hangs at full suspension
         // droop.
-        RaycastHit hit = new RaycastHit();
-        var wheelPos = Vector3.zero;
+        RaycastHit hit;
+        Vector3 wheelPos;
         
         if(Physics.Raycast(FL_Collider.transform.position, -FL_Collider.transform.up, out hit, FL_Collider.radius + FL_Collider.suspensionDistance)){
             wheelPos = hit.point + FL_Collider.transform.up * FL_Collider.radius;

@@ -371,7 +371,7 @@ public class MainMenuUI : MonoBehaviour
  	{
  		Play_Anim_bool = true;
  	}
-	public virtual System.Collections.IEnumerator Load()
+	public virtual IEnumerator Load()
 	{
 		
 		// Handheld is a mobile API. The coroutine yields once after starting the indicator.
